@@ -75,11 +75,13 @@ public class CurrentUserServiceTests
     }
 
     [Fact]
-    public void GetCurrentUser_ThrowsWithoutAPersonId()
+    public void GetCurrentUser_GivesAnAnonymousRequestEmptyValues()
     {
-        var claims = Claims().Where(c => c.Type != "personId").ToList();
+        var user = Service([]).GetCurrentUser();
 
-        Assert.ThrowsAny<ArgumentException>(() => Service(claims).GetCurrentUser());
+        Assert.Equal(Guid.Empty, user.Id);
+        Assert.Equal(0, user.PersonId);
+        Assert.Empty(user.AllowedOrganisations);
     }
 
     [Fact]

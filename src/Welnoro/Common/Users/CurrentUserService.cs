@@ -76,8 +76,8 @@ public class CurrentUserService : ICurrentUserService
         }
 
         Roles = userid.FindAll(ClaimTypes.Role).Select(c => c.Value.ToString()).ToList();
-        // Throws when the personId claim is missing or not an integer, unlike the other claims.
-        var personId = int.Parse(userid.FindFirst("personId")?.Value);
+        // A missing or non-integer personId claim yields 0 instead of failing, like the NameIdentifier.
+        int.TryParse(userid.FindFirst("personId")?.Value, out var personId);
         var orgId = Guid.Parse("0ba6ce79-5903-40ec-baaf-533c0b89902a");
 
         return _userFactory.Create(idUser, user.Identity.Name, personId, AllowedOrganisations, Roles, orgId);
