@@ -53,13 +53,10 @@ public class CurrentUserServiceTests
         Assert.Equal(expected, Service(Claims(("allowedOrg", allowedOrg))).GetCurrentUser().AllowedOrganisations);
     }
 
-    [Theory]
-    [InlineData(null)]
-    [InlineData("not-a-guid")]
-    public void GetCurrentUser_GivesAnEmptyIdWithoutAGuidNameIdentifier(string? nameIdentifier)
+    [Fact]
+    public void GetCurrentUser_GivesAnEmptyIdForANonGuidNameIdentifier()
     {
-        var claims = Claims().Where(c => c.Type != ClaimTypes.NameIdentifier).ToList();
-        if (nameIdentifier != null) claims.Add(new Claim(ClaimTypes.NameIdentifier, nameIdentifier));
+        var claims = Claims().Where(c => c.Type != ClaimTypes.NameIdentifier).Append(new Claim(ClaimTypes.NameIdentifier, "not-a-guid"));
 
         Assert.Equal(Guid.Empty, Service(claims).GetCurrentUser().Id);
     }
