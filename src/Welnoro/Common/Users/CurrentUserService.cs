@@ -43,15 +43,15 @@ public class CurrentUserService : ICurrentUserService
 
         var NameIdentifier = user.FindFirstValue(ClaimTypes.NameIdentifier);
         // A missing or non-Guid NameIdentifier claim yields Guid.Empty instead of failing.
-        var idUser = (string.IsNullOrEmpty(NameIdentifier) || !Guid.TryParse(NameIdentifier, out var assignedGuuid))
+        var idUser = (string.IsNullOrEmpty(NameIdentifier) || !Guid.TryParse(NameIdentifier, out var parsedId))
             ? Guid.Empty
-            : assignedGuuid;
-        var userid = user.Identity as ClaimsIdentity;
+            : parsedId;
+        var identity = user.Identity as ClaimsIdentity;
 
         var AllowedOrganisations = new List<string>();
         var Roles = new List<string>();
 
-        var allOrg = userid.FindFirst("allowedOrg")?.Value;
+        var allOrg = identity.FindFirst("allowedOrg")?.Value;
         if (!string.IsNullOrWhiteSpace(allOrg))
         {
             // A single number is kept as its raw text; anything else must be a JSON int array,
@@ -75,9 +75,9 @@ public class CurrentUserService : ICurrentUserService
             }
         }
 
-        Roles = userid.FindAll(ClaimTypes.Role).Select(c => c.Value.ToString()).ToList();
+        Roles = identity.FindAll(ClaimTypes.Role).Select(c => c.Value.ToString()).ToList();
         // A missing or non-integer personId claim yields 0 instead of failing, like the NameIdentifier.
-        int.TryParse(userid.FindFirst("personId")?.Value, out var personId);
+        int.TryParse(identity.FindFirst("personId")?.Value, out var personId);
         var orgId = Guid.Parse("0ba6ce79-5903-40ec-baaf-533c0b89902a");
 
         return _userFactory.Create(idUser, user.Identity.Name, personId, AllowedOrganisations, Roles, orgId);
