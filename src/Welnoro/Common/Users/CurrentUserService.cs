@@ -75,7 +75,7 @@ public class CurrentUserService : ICurrentUserService
             }
         }
 
-        Roles = identity.FindAll(ClaimTypes.Role).Select(c => c.Value.ToString()).ToList();
+        Roles = identity.FindAll(ClaimTypes.Role).Select(c => c.Value).ToList();
         // A missing or non-integer personId claim yields 0 instead of failing, like the NameIdentifier.
         int.TryParse(identity.FindFirst("personId")?.Value, out var personId);
         var orgId = Guid.Parse("0ba6ce79-5903-40ec-baaf-533c0b89902a");
